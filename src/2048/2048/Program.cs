@@ -4,7 +4,7 @@ namespace Game2048
     {
         static void Main(string[] args)
         {
-            App app = new App();
+            new App();
         }
     }
     
