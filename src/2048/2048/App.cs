@@ -97,8 +97,7 @@ namespace Game2048
                         row = rand.Next(0, arrBase.GetLength(0));
                         col = rand.Next(0, arrBase.GetLength(1));
                     }
-                    int num = rand.Next(0, 2);
-                    if (num == 0)
+                    if (rand.Next(0, 2) == 0)
                     {
                         arrBase[row, col] = 2;
                     }
